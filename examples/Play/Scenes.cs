@@ -44,10 +44,10 @@ namespace Play
             var manager = Make("GameManager").AddComponent<GameManager>();
             var title = Image("TitlePanel", "Title");
             var levelButtons = new List<GameObject>();
-            Texture noStars = Texture("NoStars"), oneStar = Texture("OneStar"), twoStars = Texture("TwoStars"), threeStars = Texture("ThreeStars");
+            Texture oneStar = Texture("OneStar"), twoStars = Texture("TwoStars"), threeStars = Texture("ThreeStars");
             for (int i = 0; i < Levels.Length; i++)
             {
-                var go = Image("Level" + (i + 1), noStars);
+                var go = Image("Level" + (i + 1), "NoStars");
                 var selector = Set(go.AddComponent<LevelSelectorBtn>(), ("containedLevel", Levels[i]), ("oneTex", oneStar), ("twoTex", twoStars), ("threeTex", threeStars));
                 var button = ButtonOn(go, selector.setLevelSettings, manager.changeScene);
                 button.interactable = i == 0;
@@ -166,10 +166,10 @@ namespace Play
 
         static Texture Texture(string name) => new Texture { name = name };
 
-        static GameObject Image(string name, object texture, GameObject parent = null)
+        static GameObject Image(string name, string texture, GameObject parent = null)
         {
             var go = Make(name, parent);
-            go.AddComponent<RawImage>().texture = texture as Texture ?? Texture((string)texture);
+            go.AddComponent<RawImage>().texture = Texture(texture);
             return go;
         }
 

@@ -60,10 +60,7 @@ namespace UnityEngine
 
         public static void Reset()
         {
-            objects.Clear();
-            doomed.Clear();
-            routines.Clear();
-            touching.Clear();
+            ClearScene();
             Output.Clear();
             sceneToLoad = null;
             released = KeyCode.None;
@@ -114,12 +111,17 @@ namespace UnityEngine
             SceneName = sceneToLoad;
             sceneToLoad = null;
             objects.ForEach(Kill);
+            ClearScene();
+            scenes[SceneName]();
+            return true;
+        }
+
+        static void ClearScene()
+        {
             objects.Clear();
             doomed.Clear();
             routines.Clear();
             touching.Clear();
-            scenes[SceneName]();
-            return true;
         }
 
         internal static void Add(GameObject go) => objects.Add(go);

@@ -90,7 +90,7 @@ public class JobTests
         game.Play(1);
         var path = Session.Path();
         game.Walk(path, 0, 1);
-        var soft = GameObject.FindGameObjectsWithTag("Tile").First(t => t.transform.position.Equals(Session.SoftBeside(path[1])));
+        var soft = Session.SoftBeside(path[1]);
         Assert.Contains("sound: SoftTile", game.Run("key " + Session.Key(path[1], soft.transform.position), "wait 0.7"));
         Assert.Equal("Break", soft.GetComponent<MeshRenderer>().material.name);
         Assert.Contains("sound: DiveSound", game.Run("wait 1"));
@@ -184,7 +184,7 @@ public class JobTests
         game.Run("click SunButton", "wait 5.1");
         Assert.Equal(10 - GameManager.sunTimeUsesPenal, GameManager.currentPoints);
         game.Walk(path, 0, 1);
-        game.Run("key " + Session.Key(path[1], Session.SoftBeside(path[1])), "wait 2");
+        game.Run("key " + Session.Key(path[1], Session.SoftBeside(path[1]).transform.position), "wait 2");
         game.Walk(path, 0, path.Count - 1);
         Assert.Equal(10 - GameManager.sunTimeUsesPenal - GameManager.deadPenal, GameManager.currentPoints);
         game.Run("click Continue");

@@ -44,8 +44,8 @@ class Session
     }
 
     /// <summary>A soft tile beside the given one.</summary>
-    public static Vector3 SoftBeside(Vector3 tile) =>
-        GameObject.FindGameObjectsWithTag("Tile").Select(t => t.transform.position).First(t => Vector3.Distance(t, tile) == 1);
+    public static GameObject SoftBeside(Vector3 tile) =>
+        GameObject.FindGameObjectsWithTag("Tile").First(t => Vector3.Distance(t.transform.position, tile) == 1);
 
     public static string Key(Vector3 from, Vector3 to) => to.x > from.x ? "D" : to.x < from.x ? "A" : to.z > from.z ? "W" : "S";
 
