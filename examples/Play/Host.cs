@@ -111,14 +111,16 @@ namespace Play
                     int x = (int)MathF.Round(g.transform.position.x) + 1, z = (int)MathF.Round(g.transform.position.z);
                     if (x >= 0 && x < size + 2 && z >= 0 && z < size) rows[z][x] = c;
                 }
-                foreach (var g in live.Where(g => g.GetComponent<MeshRenderer>() is not null))
+                var tiles = live.Where(g => g.GetComponent<MeshRenderer>() is not null).ToLookup(g => g.GetComponent<MeshRenderer>().sharedMaterial.name == "Break");
+                foreach (var g in tiles[false])
                 {
-                    var material = g.GetComponent<MeshRenderer>().sharedMaterial;
-                    Put(g, g.CompareTag("StartTile") ? 'S' : g.CompareTag("EndTile") ? 'E' : material.name == "Break" ? 'x' : material.color.a < 0.5f ? ' ' : '#');
+                    Put(g, g.CompareTag("StartTile") ? 'S' : g.CompareTag("EndTile") ? 'E' : g.GetComponent<MeshRenderer>().sharedMaterial.color.a < 0.5f ? ' ' : '#');
                 }
                 live.Where(g => g.CompareTag("PowerUp")).ToList().ForEach(g => Put(g, '*'));
                 live.Where(g => g.GetComponent<Enemy>() is not null).ToList().ForEach(g => Put(g, 'e'));
                 live.Where(g => g.GetComponent<Player>() is not null).ToList().ForEach(g => Put(g, 'P'));
+                // A breaking tile shows over the player, who sinks through it.
+                tiles[true].ToList().ForEach(g => Put(g, 'x'));
                 foreach (var row in rows.Reverse()) screen.Append('|').Append(row).Append("|\n");
                 screen.AppendLine($"Points: {GameManager.currentPoints}");
             }
