@@ -1,32 +1,24 @@
-using TMPro;
-using UnityEngine;
+using System.Linq;
 using Xunit;
 
 public class ValidatorTests
 {
-    static string Type(TMP_InputValidator validator, string chars, out int refused)
-    {
-        string text = "";
-        int pos = 0;
-        refused = 0;
-        foreach (var ch in chars)
-        {
-            if (validator.Validate(ref text, ref pos, ch) == 0) refused++;
-        }
-        return text;
-    }
+    // Each typed character prints a line: the text after it, marked "refused" when the validator returned 0.
+    static string[] Type(string kind, string chars) => new Session().Run($"type {kind} {chars}").Split('\n').Where(l => l.StartsWith("'")).ToArray();
 
     [Fact]
     public void DigitValidatorAppendsDigitsAndRefusesALetter()
     {
-        Assert.Equal("12", Type(ScriptableObject.CreateInstance<TMP_DigitValidator>(), "1a2", out var refused));
-        Assert.Equal(1, refused);
+        var lines = Type("digits", "1a2");
+        Assert.Equal("'2': \"12\"", lines[^1]);
+        Assert.Equal(new[] { "'a' refused: \"1\"" }, lines.Where(l => l.Contains("refused")));
     }
 
     [Fact]
     public void PhoneValidatorFormatsTenDigitsAndRefusesALetter()
     {
-        Assert.Equal("(555) 123-4567", Type(ScriptableObject.CreateInstance<TMP_PhoneNumberValidator>(), "555a1234567", out var refused));
-        Assert.Equal(1, refused);
+        var lines = Type("phone", "555a1234567");
+        Assert.Equal("'7': \"(555) 123-4567\"", lines[^1]);
+        Assert.Equal(new[] { "'a' refused: \"(555) \"" }, lines.Where(l => l.Contains("refused")));
     }
 }
