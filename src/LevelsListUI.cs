@@ -34,7 +34,7 @@ public class LevelsListUI : MonoBehaviour
     private void Update() {
         
         //Detecting input to close title panel
-        if (titlePanelUI.activeSelf == true && (Input.anyKey)) {
+        if (titlePanelUI.activeSelf == true && GameManager.titlePanelScreenIsShowing && (Input.anyKey)) {
             testSound.Play();
             GameManager.titlePanelScreenIsShowing = false;
             StartCoroutine(playSoundAndDissapear(titlePanelUI));

@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using UnityEngine;
 
-public class PathGenerator: MonoBehaviour {
+public class PathGenerator {
     private Tile startTile, endTile;
     private List<Tile> tiles;
     private List<Tile> path;
@@ -91,7 +91,7 @@ public class PathGenerator: MonoBehaviour {
                     random = selectRandomNeigh(beginning);
                     if (maxRepeats > 100) {
                         resetPathGeneration();
-                        break;
+                        return;
                     }
                     
                     maxRepeats++;

@@ -9,6 +9,7 @@ public class Player : MonoBehaviour
     //flags to detect game states 
     private bool levelStarted = false;
     private bool inStartTile = false;
+    private bool movingToStart = false;
     
     //Duration of the powerUp ability
     private float invincibleCountDown;
@@ -50,7 +51,8 @@ public class Player : MonoBehaviour
 
         }
 
-        if (GameManager.startAgain == true) {
+        if (GameManager.startAgain == true && !movingToStart) {
+            movingToStart = true;
             StartCoroutine(MovePlayer(tileToSpawn.transform.position + new Vector3(0, 0.5f, 0)));
         }
 
@@ -103,6 +105,9 @@ public class Player : MonoBehaviour
         if (GameManager.startAgain == true) {
             GameManager.startAgain = false;
         }
+        movingToStart = false;
+        //a soft tile crossed on the way sets isMoving, and no step of PlayerMove is left to clear it
+        GetComponent<PlayerMove>().isMoving = false;
     }
 
     //generic method to return to the starting tile

@@ -45,7 +45,7 @@ public class SoftTile : MonoBehaviour
 
     private IEnumerator fadeIn()
     {
-        for(float f = 0f; f <= 1; f += 0.05f) 
+        for(float f = 0f; f <= 1.05; f += 0.05f) 
         {
             Color temp = mat.color;
             temp.a = f;

@@ -44,9 +44,9 @@ public class SunTimeButton : MonoBehaviour
             GetComponent<RawImage>().texture = emptyImage;
             countdown -= Time.deltaTime;
 
-            // Whole seconds are shown only above one second. Below that, the last number stays
+            // Whole seconds are shown, rounded, above half a second, so the last number, 1, stays
             // until the countdown reaches zero.
-            if (countdown > 1f)
+            if (countdown > 0.5f)
             {
                 textUI.text = countdown.ToString("0");
                 GetComponent<Button>().interactable = false;

@@ -4,7 +4,7 @@ using UnityEngine;
 /// <summary>
 /// Built with a constructor, which creates the whole grid and path at once.
 /// </summary>
-public class TileGrid : MonoBehaviour
+public class TileGrid
 {
     private const string START_TILE_TAG = "StartTile";
     private const string END_TILE_TAG = "EndTile";
