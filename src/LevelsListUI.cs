@@ -53,7 +53,7 @@ public class LevelsListUI : MonoBehaviour
           
             btn.GetComponent<RawImage>().texture = btn.oneTex;
         }
-        GameManager.currentPoints = 10;
+        GameManager.currentPoints = GameManager.startingPoints;
     }
     
     //Method to play a sound on the title panel

@@ -15,7 +15,7 @@ class Session
     public Session(int seed = 1, Dictionary<int, int> levelsScore = null)
     {
         GameManager.levelsScore = levelsScore ?? new Dictionary<int, int>();
-        GameManager.currentPoints = 10;
+        GameManager.currentPoints = GameManager.startingPoints;
         GameManager.freeSunTime = true;
         GameManager.sunTimeMode = GameManager.switchedDirections = GameManager.invincible = GameManager.startAgain = GameManager.solarVision = false;
         host = new Host(seed);
