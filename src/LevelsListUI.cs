@@ -14,7 +14,7 @@ public class LevelsListUI : MonoBehaviour
             titlePanelUI.SetActive(false);
         }
 
-        testSound = transform.GetComponent<AudioSource>();
+        levelsListSound = transform.GetComponent<AudioSource>();
         for (int i = 0; i < lvlBtnList.Count; i++) {
             //knowing if the current level is saved, (all the levels are always detected)            
             int id = lvlBtnList[i].GetComponent<LevelSelectorBtn>().containedLevel.levelNumber;
@@ -30,12 +30,12 @@ public class LevelsListUI : MonoBehaviour
         }
     }
 
-    private AudioSource testSound;
+    private AudioSource levelsListSound;
     private void Update() {
         
         //Detecting input to close title panel
         if (titlePanelUI.activeSelf == true && GameManager.titlePanelScreenIsShowing && (Input.anyKey)) {
-            testSound.Play();
+            levelsListSound.Play();
             GameManager.titlePanelScreenIsShowing = false;
             StartCoroutine(playSoundAndDissapear(titlePanelUI));
         }
@@ -58,7 +58,7 @@ public class LevelsListUI : MonoBehaviour
     
     //Method to play a sound on the title panel
     IEnumerator playSoundAndDissapear(GameObject go) {
-        while (testSound.isPlaying) {
+        while (levelsListSound.isPlaying) {
             yield return null;
         }
         if(go != null) go.SetActive(false);

@@ -69,8 +69,8 @@ public class PathGenerator {
 
         //If the previously selected tile is the end tile, stop generating path
         else {
-            Tile beginning = path[path.Count - 1];
-            if (beginning.xCoord == endTile.xCoord && beginning.zCoord == endTile.zCoord && beginning != null) {
+            Tile lastTile = path[path.Count - 1];
+            if (lastTile.xCoord == endTile.xCoord && lastTile.zCoord == endTile.zCoord && lastTile != null) {
 
                 //If the path is too short, reject it and try again
                 if (checkMinPathDistance(minDistance)) {
@@ -88,7 +88,7 @@ public class PathGenerator {
                 Tile random = null;
                 int maxRepeats = 0;
                 while(null == random) {
-                    random = selectRandomNeigh(beginning);
+                    random = selectRandomNeigh(lastTile);
                     if (maxRepeats > 100) {
                         resetPathGeneration();
                         return;

@@ -106,35 +106,35 @@ public class PowerUpSpawner : MonoBehaviour
     /// Returns the "Tile"-tagged grid objects one unit away along x or z. Exact float comparison
     /// works because grid positions are whole numbers.
     /// </summary>
-    List<GameObject> getValidNeighs(GameObject object_)
+    List<GameObject> getValidNeighs(GameObject node)
     {
         List<GameObject> neighs = new List<GameObject>(4);   
         foreach (GameObject go in currentGrid)
         {
-            if (go.transform.position.x == object_.transform.position.x && go.transform.position.z == object_.transform.position.z)
+            if (go.transform.position.x == node.transform.position.x && go.transform.position.z == node.transform.position.z)
             {
-                object_ = go;
+                node = go;
             }
         }
 
         foreach (GameObject go in currentGrid)
         {
-            if (go.transform.position.x == object_.transform.position.x - 1 && go.transform.position.z == object_.transform.position.z && go.tag == "Tile")
+            if (go.transform.position.x == node.transform.position.x - 1 && go.transform.position.z == node.transform.position.z && go.tag == "Tile")
             {
                 neighs.Add(go);
             }
 
-            if (go.transform.position.x == object_.transform.position.x + 1 && go.transform.position.z == object_.transform.position.z && go.tag == "Tile")
+            if (go.transform.position.x == node.transform.position.x + 1 && go.transform.position.z == node.transform.position.z && go.tag == "Tile")
             {
                 neighs.Add(go);
             }
 
-            if (go.transform.position.x == object_.transform.position.x && go.transform.position.z == object_.transform.position.z + 1 && go.tag == "Tile")
+            if (go.transform.position.x == node.transform.position.x && go.transform.position.z == node.transform.position.z + 1 && go.tag == "Tile")
             {
                 neighs.Add(go);
             }
 
-            if (go.transform.position.x == object_.transform.position.x && go.transform.position.z == object_.transform.position.z - 1 && go.tag == "Tile")
+            if (go.transform.position.x == node.transform.position.x && go.transform.position.z == node.transform.position.z - 1 && go.tag == "Tile")
             {
                 neighs.Add(go);
             }

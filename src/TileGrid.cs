@@ -50,14 +50,14 @@ public class TileGrid
     {
         // Both values become z coordinates. The start goes at x = -1 and the end at x = size, just
         // outside opposite edges of the grid.
-        int randX = UnityEngine.Random.Range(0, size);
-        int randY = UnityEngine.Random.Range(0, size);
-        startTile = GameObject.Instantiate(controlTile, new Vector3(-1, 0, randX), Quaternion.identity);
+        int startZ = UnityEngine.Random.Range(0, size);
+        int endZ = UnityEngine.Random.Range(0, size);
+        startTile = GameObject.Instantiate(controlTile, new Vector3(-1, 0, startZ), Quaternion.identity);
         // The start tile is turned -90 degrees about y, and the end tile +90.
         startTile.transform.eulerAngles = new Vector3(startTile.transform.eulerAngles.x, startTile.transform.eulerAngles.y - 90, startTile.transform.eulerAngles.z);
         startTile.tag = START_TILE_TAG;
         startTile.GetComponent<Tile>().type = 0;
-        endTile = GameObject.Instantiate(controlTile, new Vector3(size, 0, randY), Quaternion.identity);
+        endTile = GameObject.Instantiate(controlTile, new Vector3(size, 0, endZ), Quaternion.identity);
         endTile.transform.eulerAngles = new Vector3(endTile.transform.eulerAngles.x, endTile.transform.eulerAngles.y + 90, endTile.transform.eulerAngles.z);
         endTile.GetComponent<Tile>().type = 0;
         endTile.tag = END_TILE_TAG;
