@@ -62,8 +62,7 @@ public class PathGenerator {
         if (path.Count == 0) {
             GameManager.currentPath.Clear();
             GameManager.currentGrid.Clear();
-            Tile beginning = startTile;
-            path.Add(beginning);
+            path.Add(startTile);
             generatePath();
         }
 
@@ -164,17 +163,17 @@ public class PathGenerator {
     
     //Sets coordinates based on the position of the physicTiles
     public void setParentCoords(GameObject parent, Tile sonTile) {
-       sonTile.xCoord = (int) parent.gameObject.transform.position.x; 
-       sonTile.zCoord = (int) parent.gameObject.transform.position.z; 
+       sonTile.xCoord = (int) parent.transform.position.x; 
+       sonTile.zCoord = (int) parent.transform.position.z; 
     }
 
     public void paintHardPath() {
         foreach (var physicTile in physicTiles) {
             if (physicTile.GetComponent<Tile>().type == 1) {
-                GameObject temp = UnityEngine.Object.Instantiate(hardTilePrefab, 
+                GameObject hardTile = UnityEngine.Object.Instantiate(hardTilePrefab, 
                     new Vector3(physicTile.transform.position.x,0,  physicTile.transform.position.z),  Quaternion.identity);
-                GameManager.currentPath.Add(temp);
-                GameManager.currentGrid.Add(temp);
+                GameManager.currentPath.Add(hardTile);
+                GameManager.currentGrid.Add(hardTile);
                 UnityEngine.Object.Destroy(physicTile);
             }
             else {

@@ -71,7 +71,7 @@ public class Player : MonoBehaviour
         if (other.GetComponent<Enemy>() != null) {
             
             if(GameManager.invincible == true) {
-                Destroy(other.transform.gameObject);
+                Destroy(other.gameObject);
             }
             else {
                 deathClip.Play();
@@ -89,10 +89,9 @@ public class Player : MonoBehaviour
     }
 
     //Method for moving the player to a determined position, it is used in the startAgain powerup and upon death.
-    IEnumerator MovePlayer(Vector3 pos) {
+    IEnumerator MovePlayer(Vector3 targetPos) {
         float elapsedTime = 0f, timeToMove = 0.5f;
         Vector3 oriPos = transform.position;
-        Vector3 targetPos = pos;
 
         while (elapsedTime < timeToMove) {
             transform.position = Vector3.Lerp(oriPos, targetPos, elapsedTime / timeToMove);
